@@ -31,7 +31,7 @@ public class Bullet : MonoBehaviour {
             // In Story mode the skin comes from the saved selectedSkin index. Otherwise it comes
             // from the shooter's instantiated object name. The two numberings are offset by one,
             // so skin 10 here matches "Ezreal_11(Clone)" below.
-            if (GameEngine.Mode == GameEngine.GameMode.Story) {
+            if (GameEngine.Mode == GameEngine.GameMode.Solo) {
                 if (PlayerData.selectedSkin == 10) {
                     BulletImage.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Bullets/Star_Bullets");
                 }
@@ -926,7 +926,7 @@ public class Bullet : MonoBehaviour {
         // is the Story enemy, or in PVP the other player, chosen by comparing p with Player_1 and
         // Player_2.
         if (p.bDominic) {
-            if(GameEngine.Mode == GameEngine.GameMode.Story) {
+            if(GameEngine.Mode == GameEngine.GameMode.Solo) {
                 if (GameEngine.Enemy.GetComponent<Enemy>().HPMax > p.HPMax) {
                     Damage = (int)(Damage* 1.2f);
                 }

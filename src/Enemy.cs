@@ -536,7 +536,7 @@ public class Enemy : MonoBehaviour
     -----------------------*/
     private void CheckDominic()
     {
-        if (GameEngine.Mode == GameMode.Campaign)
+        if (GameEngine.Mode == GameEngine.GameMode.Solo)
         {
             // bDominic is only updated in campaign mode with item 38. Otherwise it keeps whatever
             // value it already had.
@@ -770,7 +770,7 @@ public class Enemy : MonoBehaviour
     /// </summary>
     void AddPosition()
     {
-        if (GameEngine.Mode == GameMode.Campaign && GameEngine.bGameStart)
+        if (GameEngine.Mode == GameEngine.GameMode.Solo && GameEngine.bGameStart)
         {
             playerPos.Add(player.transform.position);
             if (playerPos.Count > QueueStack)

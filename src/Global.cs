@@ -4,6 +4,7 @@ using UnityEngine;
 using System.IO;
 using System.Xml;
 using Assets.Scripts;
+using StringReader = Assets.Scripts.StringReader;
 
 /// <summary>
 /// Holds game-wide state in static fields. Awake fills them from Resources and PlayerPrefs, so

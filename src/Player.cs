@@ -469,7 +469,7 @@ public class Player : MonoBehaviour {
     }
 
     void CheckDominic() {
-        if (GameEngine.Mode == GameEngine.GameMode.Normal) {
+        if (GameEngine.Mode == GameEngine.GameMode.Solo) {
             if (OwnedSpecialItem[38]) {
                 // Dominik's is active only while this hero's HPMax is below the opponent's. It is
                 // the enemy's in Normal mode and the other player's in PVP.
@@ -656,7 +656,7 @@ public class Player : MonoBehaviour {
 
         if (PlayerData.Sound == 0) {
             if (!Bleed) {
-                if (GameEngine.Mode == GameEngine.GameMode.Normal) {
+                if (GameEngine.Mode == GameEngine.GameMode.Solo) {
                     if (PlayerData.selectedSkin == 10)
                         Global.soundAudio.PlayOneShot(Global.StarGuardian_Q_Hit);
                     else if (PlayerData.selectedSkin == 9)
@@ -815,7 +815,7 @@ public class Player : MonoBehaviour {
     //Wait for displaying Dead Image
     IEnumerator Defeat() {
         GameEngine.engine.PVP_PauseButton.SetActive(false);
-        if(GameEngine.Mode == GameEngine.GameMode.Normal)
+        if(GameEngine.Mode == GameEngine.GameMode.Solo)
             TweenAlpha.Begin(GameEngine.engine.Player_1_UI, 1, 0, 0);
         else if (GameEngine.Mode == GameEngine.GameMode.PVP) {
             TweenAlpha.Begin(GameEngine.engine.Player_1_UI, 1, 0, 0);
@@ -825,7 +825,7 @@ public class Player : MonoBehaviour {
         // Waits for the one-second UI fade before showing the defeat panel.
         yield return new WaitForSeconds(1);
 
-        if (GameEngine.Mode == GameEngine.GameMode.Normal) {
+        if (GameEngine.Mode == GameEngine.GameMode.Solo) {
             if (GameEngine.bContinue) {
                 UIManager.uiManager.AD_Con_Button.SetActive(false);
                 UIManager.uiManager.Gold_Con_Button.SetActive(false);
@@ -974,7 +974,7 @@ public class Player : MonoBehaviour {
         float rotateZ = Arrow.transform.eulerAngles.z;
         //Play effect sound
         if(PlayerData.Sound == 0) {
-            if (GameEngine.Mode == GameEngine.GameMode.Normal) {
+            if (GameEngine.Mode == GameEngine.GameMode.Solo) {
                 if (PlayerData.selectedSkin == 10)
                     Global.soundAudio.PlayOneShot(Global.StarGuardian_Q_Start);
                 else if (PlayerData.selectedSkin == 9)
@@ -1264,7 +1264,7 @@ public class Player : MonoBehaviour {
             E_SkillButton.enabled = false;
 
             if (PlayerData.Sound == 0) {
-                if (GameEngine.Mode == GameEngine.GameMode.Normal) {
+                if (GameEngine.Mode == GameEngine.GameMode.Solo) {
                     if (PlayerData.selectedSkin == 10)
                         Global.soundAudio.PlayOneShot(Global.StarGuardian_E);
                     else if (PlayerData.selectedSkin == 9)

@@ -564,7 +564,7 @@ public class ReadyPanel : MonoBehaviour {
             GameEngine.Player_1.GetComponent<Player>().StartSetting();
             GameEngine.Player_2.GetComponent<Player>().StartSetting();
         }
-        else if (GameEngine.Mode == GameEngine.GameMode.PVE) {
+        else if (GameEngine.Mode == GameEngine.GameMode.Solo) {
             GameEngine.Player_1.GetComponent<Player>().StartSetting();
             GameEngine.Enemy.GetComponent<Enemy>().StartSetting();
         }
