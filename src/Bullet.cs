@@ -932,12 +932,12 @@ public class Bullet : MonoBehaviour {
                 }
             }
             else if (GameEngine.Mode == GameEngine.GameMode.PVP) {
-                if(p == GameEngine.Player_1) {
+                if(p == GameEngine.Player_1.GetComponent<Player>()) {
                     if (GameEngine.Player_2.GetComponent<Player>().HPMax > p.HPMax) {
                         Damage = (int)(Damage * 1.2f);
                     }
                 }
-                else if(p == GameEngine.Player_2) {
+                else if(p == GameEngine.Player_2.GetComponent<Player>()) {
                     if (GameEngine.Player_1.GetComponent<Player>().HPMax > p.HPMax) {
                         Damage = (int)(Damage * 1.2f);
                     }

@@ -265,38 +265,38 @@ public class ReadyPanel : MonoBehaviour {
     /// 0.1 to any tier; for example, 38 plus 32 gives 0.45.
     /// </summary>
     void SpecialItemCheck(Player player) {
-        // The thorns and pierce checks read this panel's own flags, while the damage-reduce check
-        // reads the player's flags.
-        if (OwnedSpecialItem[33] || OwnedSpecialItem[17]) {
+        // Every check reads the player's own flags, whichever panel runs it.
+        if (player.OwnedSpecialItem[33] || player.OwnedSpecialItem[17]) {
             player.bThornsDamage = true;
         }
         else {
             player.bThornsDamage = false;
         }
-        if (OwnedSpecialItem[38]) {
+        if (player.OwnedSpecialItem[38]) {
             TotalPierce = 0.35f;
-            if (OwnedSpecialItem[32]) {
+            if (player.OwnedSpecialItem[32]) {
                 TotalPierce = 0.45f;
             }
         }
-        else if (OwnedSpecialItem[42]) {
+        else if (player.OwnedSpecialItem[42]) {
             TotalPierce = 0.25f;
-            if (OwnedSpecialItem[32]) {
+            if (player.OwnedSpecialItem[32]) {
                 TotalPierce = 0.35f;
             }
         }
-        else if (OwnedSpecialItem[20]) {
+        else if (player.OwnedSpecialItem[20]) {
             TotalPierce = 0.1f;
-            if (OwnedSpecialItem[32]) {
+            if (player.OwnedSpecialItem[32]) {
                 TotalPierce = 0.2f;
             }
         }
-        else if (OwnedSpecialItem[32]) {
+        else if (player.OwnedSpecialItem[32]) {
             TotalPierce = 0.1f;
         }
         else {
             TotalPierce = 0f;
         }
+        player.Pierce = TotalPierce;
         // Damage reduction stacks: item 10 gives 0.05 and item 24 gives 0.12, so owning both gives
         // 0.17.
         if (player.OwnedSpecialItem[10] || player.OwnedSpecialItem[24]) {
@@ -534,7 +534,6 @@ public class ReadyPanel : MonoBehaviour {
 		player1.Crit = this.p1.TotalCrit;
 		player1.Cooldown = this.p1.TotalCooldown;
 		player1.LifeSteal = this.p1.LifeSteal;
-		player1.Pierce = this.p1.Pierce;
 
 		GameEngine.Player_2 = Instantiate(Resources.Load("Prefabs/" + p2.Skins[p2.SelectedSkin].name)) as GameObject;
 		GameEngine.Player_2.GetComponent<Player>().skinName = GameEngine.Player_2.name;
@@ -552,7 +551,6 @@ public class ReadyPanel : MonoBehaviour {
 		player2.Crit = this.p2.TotalCrit;
 		player2.Cooldown = this.p2.TotalCooldown;
 		player2.LifeSteal = this.p2.LifeSteal;
-		player2.Pierce = this.p2.Pierce;
 
 		GameEngine.bGameStart = true;
         // The creature is created only once, and an existing one is reused.
