@@ -25,8 +25,8 @@ public class Run
         info.Environment["LANG"] = lang;
         using Process p = Process.Start(info);
         var err = p.StandardError.ReadToEndAsync();
-        p.StandardInput.Write(commands);
-        p.StandardInput.Close();
+        try { p.StandardInput.Write(commands); p.StandardInput.Close(); }
+        catch (IOException) { } // the game quit before reading all commands
         run.Out = p.StandardOutput.ReadToEnd();
         run.Err = err.Result;
         p.WaitForExit();
