@@ -107,10 +107,13 @@ public class SoloTests
         o.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, v);
 
     /// <summary>Both bodies alive at full HP 1000, no defence, items, charges or shield.</summary>
+    static bool built;
+
     static void Arena()
     {
-        if (GameEngine.engine == null || GameEngine.Player_1 == null || GameEngine.Enemy == null)
+        if (!built || GameEngine.engine == null || GameEngine.Player_1 == null || GameEngine.Enemy == null)
         {
+            built = true;
             string data = Path.Combine(Path.GetTempPath(), "solo-test-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", data);
             PlayerPrefs.Reload();
