@@ -9,7 +9,6 @@ public class UpgradeManager : MonoBehaviour {
     public UILabel txt_Price;
     public UIButton btn_RuneUp;
 
-    int Level;
     int Price;
 
     void OnEnable() {
@@ -21,47 +20,43 @@ public class UpgradeManager : MonoBehaviour {
         CheckButtonStatus();
     }
 
-    // Reads the level of this row's rune; the price is (1 + level) times the rune's base price.
-    void ReadRune() {
+    // This row's rune level, its base price and the PlayerPrefs key Global.LoadData reads it from.
+    ref int Rune(out int basePrice, out string key) {
+        key = gameObject.name.Replace("Upgrade", "Rune_LV");
         switch (gameObject.name) {
-            case "AttackUpgrade":
-                Level = PlayerData.AttackRune_LV;
-                Price = (1 + Level) * Global.AttackRune_Price;
-                break;
             case "DefenceUpgrade":
-                Level = PlayerData.DefenceRune_LV;
-                Price = (1 + Level) * Global.DefenceRune_Price;
-                break;
+                basePrice = Global.DefenceRune_Price;
+                return ref PlayerData.DefenceRune_LV;
             case "HPUpgrade":
-                Level = PlayerData.HPRune_LV;
-                Price = (1 + Level) * Global.HPRune_Price;
-                break;
+                basePrice = Global.HPRune_Price;
+                return ref PlayerData.HPRune_LV;
             case "SpeedUpgrade":
-                Level = PlayerData.SpeedRune_LV;
-                Price = (1 + Level) * Global.SpeedRune_Price;
-                break;
+                basePrice = Global.SpeedRune_Price;
+                return ref PlayerData.SpeedRune_LV;
             case "CritUpgrade":
-                Level = PlayerData.CritRune_LV;
-                Price = (1 + Level) * Global.CritRune_Price;
-                break;
+                basePrice = Global.CritRune_Price;
+                return ref PlayerData.CritRune_LV;
             case "CritDMGUpgrade":
-                Level = PlayerData.CritDMGRune_LV;
-                Price = (1 + Level) * Global.CritDMGRune_Price;
-                break;
+                basePrice = Global.CritDMGRune_Price;
+                return ref PlayerData.CritDMGRune_LV;
             case "GoldUpgrade":
-                Level = PlayerData.GoldRune_LV;
-                Price = (1 + Level) * Global.GoldRune_Price;
-                break;
+                basePrice = Global.GoldRune_Price;
+                return ref PlayerData.GoldRune_LV;
+            default:
+                basePrice = Global.AttackRune_Price;
+                return ref PlayerData.AttackRune_LV;
         }
     }
 
+    // Shows the level and the price of the next one, (1 + level) times the base price as Alarm
+    // computes it; the rune stops at level 10.
     public void CheckButtonStatus() {
-        ReadRune();
-        txt_Level.text = Level.ToString();
+        int level = Rune(out int basePrice, out string key);
+        Price = (1 + level) * basePrice;
+        txt_Level.text = level.ToString();
         txt_Price.text = Price.ToString();
 
-        // The rune stops at level 10.
-        if (Level < 10 && PlayerData.Gold >= Price) {
+        if (level < 10 && PlayerData.Gold >= Price) {
             btn_RuneUp.enabled = true;
             btn_RuneUp.GetComponent<UISprite>().alpha = 1f;
             txt_Price.color = new Color(1f, 0.9019608f, 0.627451f, 1f);
@@ -73,41 +68,14 @@ public class UpgradeManager : MonoBehaviour {
         }
     }
 
-    // Buys the next level: the keys are the ones Global.LoadData reads.
+    // Buys the next level; only the disabled button keeps a short purse from buying, as in ShopManager.
     public void Upgrade() {
-        ReadRune();
+        CheckButtonStatus();
         PlayerData.Gold -= Price;
         PlayerPrefs.SetInt("Gold", PlayerData.Gold);
-        switch (gameObject.name) {
-            case "AttackUpgrade":
-                PlayerData.AttackRune_LV++;
-                PlayerPrefs.SetInt("AttackRune_LV", PlayerData.AttackRune_LV);
-                break;
-            case "DefenceUpgrade":
-                PlayerData.DefenceRune_LV++;
-                PlayerPrefs.SetInt("DefenceRune_LV", PlayerData.DefenceRune_LV);
-                break;
-            case "HPUpgrade":
-                PlayerData.HPRune_LV++;
-                PlayerPrefs.SetInt("HPRune_LV", PlayerData.HPRune_LV);
-                break;
-            case "SpeedUpgrade":
-                PlayerData.SpeedRune_LV++;
-                PlayerPrefs.SetInt("SpeedRune_LV", PlayerData.SpeedRune_LV);
-                break;
-            case "CritUpgrade":
-                PlayerData.CritRune_LV++;
-                PlayerPrefs.SetInt("CritRune_LV", PlayerData.CritRune_LV);
-                break;
-            case "CritDMGUpgrade":
-                PlayerData.CritDMGRune_LV++;
-                PlayerPrefs.SetInt("CritDMGRune_LV", PlayerData.CritDMGRune_LV);
-                break;
-            case "GoldUpgrade":
-                PlayerData.GoldRune_LV++;
-                PlayerPrefs.SetInt("GoldRune_LV", PlayerData.GoldRune_LV);
-                break;
-        }
+        ref int level = ref Rune(out int basePrice, out string key);
+        level++;
+        PlayerPrefs.SetInt(key, level);
         CheckButtonStatus();
     }
 }

@@ -41,3 +41,28 @@ public class Run
         return File.ReadAllLines(file).Where(l => l.StartsWith(key + "=")).Select(l => l.Substring(key.Length + 1)).FirstOrDefault();
     }
 }
+
+/// <summary>In-process: the game's own scenes, driven frame by frame in the test's process.</summary>
+public static class Scene
+{
+    /// <summary>The GameScene lobby, with saved values in a new folder; loads the first scene once per process.</summary>
+    public static UIManager Lobby()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
+        UnityEngine.PlayerPrefs.Reload();
+        if (Global.global == null) { UnityEngine.EngineHost.Start("Loading"); UnityEngine.EngineHost.RunSeconds(2.5f); }
+        else { UnityEngine.EngineHost.Start("GameScene"); UnityEngine.EngineHost.Frame(); }
+        return UIManager.uiManager;
+    }
+
+    /// <summary>The lobby, then these buttons clicked, a frame after each.</summary>
+    public static void Lobby(params string[] buttons)
+    {
+        Lobby();
+        foreach (string button in buttons)
+        {
+            UnityEngine.GameObject.Find(button).SendMessage("OnClick");
+            UnityEngine.EngineHost.Frame();
+        }
+    }
+}

@@ -38,13 +38,7 @@ public class PvpTests
     /// <summary>The GameScene lobby (loading the first scene once per process), then btn_GameStart, btn_PVP.</summary>
     static (ReadyPanel, ReadyPanel) PvpShop()
     {
-        if (Global.global == null) { EngineHost.Start("Loading"); EngineHost.RunSeconds(2.5f); }
-        else { EngineHost.Start("GameScene"); EngineHost.Frame(); }
-        foreach (string button in new[] { "btn_GameStart", "btn_PVP" })
-        {
-            GameObject.Find(button).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
-            EngineHost.Frame();
-        }
+        Scene.Lobby("btn_GameStart", "btn_PVP");
         return (GameObject.Find("Player_1_Panel").GetComponent<ReadyPanel>(), GameObject.Find("Player_2_Panel").GetComponent<ReadyPanel>());
     }
 

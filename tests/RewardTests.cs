@@ -120,15 +120,6 @@ public class RewardTests
 
     // ---- in-process rules, on the lobby scene ----
 
-    static UIManager Lobby()
-    {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "reward-test-" + Guid.NewGuid().ToString("N")));
-        PlayerPrefs.Reload();
-        if (Global.global == null) { EngineHost.Start("Loading"); EngineHost.RunSeconds(2.5f); }
-        else { EngineHost.Start("GameScene"); EngineHost.Frame(); }
-        return UIManager.uiManager;
-    }
-
     static string Printed(Action action)
     {
         TextWriter old = Console.Out;
@@ -143,7 +134,7 @@ public class RewardTests
     [Fact]
     public void GachaDrawsGoldRuneOrSkinNeverASkinOnceAllAreOwnedAndEachOutcomePays()
     {
-        UIManager ui = Lobby();
+        UIManager ui = Scene.Lobby();
         string[] t = Global.Strings[3];
         PlayerData.Skin = Enumerable.Repeat(1, 13).ToArray();
         var all = Enumerable.Range(0, 3000).Select(_ => { ui.Gacha(); return Global.ADType; }).ToList();
@@ -178,7 +169,7 @@ public class RewardTests
     public void EveryTwentiethVideoAddsAnItemSlotUntilTheQuestsThirdCompletion()
     {
         PlayerData.Quest_2 = 0; // before the lobby, which hides a finished quest
-        UIManager ui = Lobby();
+        UIManager ui = Scene.Lobby();
         string[] t = Global.Strings[3];
         GameEngine engine = GameEngine.engine;
         PlayerData.BuyItemCapacity = 6;
@@ -205,7 +196,7 @@ public class RewardTests
     [Fact]
     public void InterstitialsComeEveryFewCallsSkipOneAfterAVideoAndAReservedVideoTakesTheirTurn()
     {
-        UIManager ui = Lobby();
+        UIManager ui = Scene.Lobby();
         ThirdParty_AD ad = Global.AD;
         GameEngine.bReservAD = false;
         Global.nShowRewardAD = false;
@@ -251,7 +242,7 @@ public class RewardTests
     [Fact]
     public void EachOtherGamePaysOnce()
     {
-        UIManager ui = Lobby();
+        UIManager ui = Scene.Lobby();
         EventPage page = ui.Event.GetComponent<EventPage>();
         ui.MainMenuTab(GameObject.Find("btn_OtherGame"));
         PlayerData.bGetStellarFox = PlayerData.bGetColorDash = PlayerData.bGetGrab = PlayerData.bGetSyndra = PlayerData.bGetKarthus = 0;

@@ -106,23 +106,15 @@ public class SoloTests
     static void Set(object o, string field, object v) =>
         o.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, v);
 
-    /// <summary>Both bodies alive at full HP 1000, no defence, items, charges or shield.</summary>
     static bool built;
 
+    /// <summary>Both bodies alive at full HP 1000, no defence, items, charges or shield.</summary>
     static void Arena()
     {
         if (!built || GameEngine.engine == null || GameEngine.Player_1 == null || GameEngine.Enemy == null)
         {
             built = true;
-            string data = Path.Combine(Path.GetTempPath(), "solo-test-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", data);
-            PlayerPrefs.Reload();
-            EngineHost.Start(Global.global == null ? "Loading" : "GameScene");
-            EngineHost.RunSeconds(3);
-            GameObject.Find("btn_GameStart").SendMessage("OnClick");
-            EngineHost.Frame();
-            GameObject.Find("btn_Solo").SendMessage("OnClick");
-            EngineHost.Frame();
+            Scene.Lobby("btn_GameStart", "btn_Solo");
             GameEngine.Enemy.SetActive(true);
         }
         GameEngine.Mode = GameEngine.GameMode.Solo;

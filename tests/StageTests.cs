@@ -183,22 +183,15 @@ public class StageTests
         finally { GameEngine.StageLevel = 1; }
     }
 
-    /// <summary>The solo shop of a running scene, emptied, with no runes, tears or elixir.</summary>
     static bool built;
 
+    /// <summary>The solo shop of a running scene, emptied, with no runes, tears or elixir.</summary>
     static SoloModeShop Shop()
     {
         if (!built || SoloModeShop.soloShop == null || GameEngine.engine == null || GameEngine.Player_1 == null)
         {
             built = true;
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "stage-test-" + Guid.NewGuid().ToString("N")));
-            PlayerPrefs.Reload();
-            EngineHost.Start(Global.global == null ? "Loading" : "GameScene");
-            EngineHost.RunSeconds(3);
-            GameObject.Find("btn_GameStart").SendMessage("OnClick");
-            EngineHost.Frame();
-            GameObject.Find("btn_Solo").SendMessage("OnClick");
-            EngineHost.Frame();
+            Scene.Lobby("btn_GameStart", "btn_Solo");
         }
         SoloModeShop shop = SoloModeShop.soloShop;
         foreach (ItemInfo slot in shop.buyList) slot.gameObject.SetActive(false);
