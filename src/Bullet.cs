@@ -923,7 +923,7 @@ public class Bullet : MonoBehaviour {
             }
         }
         // Damage rises by 20% when the opponent's HPMax is higher than the shooter's. The opponent
-        // is the Story enemy, or in PVP the other player, chosen by comparing p with Player_1 and
+        // is the Solo enemy, or in PVP the other player, chosen by comparing p with Player_1 and
         // Player_2.
         if (p.bDominic) {
             if(GameEngine.Mode == GameEngine.GameMode.Solo) {
