@@ -50,7 +50,27 @@ public class LobbyTests
         }
         Assert.Contains("  ExitPopup\n    txt_Message \"" + En[67] + "\"\n    btn_Yes []\n      Label \"" + En[60] + "\"\n    btn_No []\n      Label \"" + En[61] + "\"", trees[6]);
         Assert.DoesNotContain("ExitPopup", trees[5] + trees[7]);
+        // One promotion card of the five, with row 85 and the description row of its game.
+        Match card = Regex.Match(trees[6], "\n    NativeAd\n      (btn_\\w+) \\[\\]\n        txt_AdTitle \"" + Regex.Escape(En[85]) + "\"\n        txt_AdDescript \"(.*)\"\n");
+        Assert.Equal(En[new[] { 92, 91, 86, 90, 93 }[Array.IndexOf(Games, card.Groups[1].Value)]], card.Groups[2].Value);
+        Assert.Single(Regex.Matches(trees[6], "txt_AdTitle"));
+
+        // Tapping it opens its store page and pays once, as the Event tab's entry, whose prompt hides.
+        Scene.Lobby();
+        Input.HeldKeys.Add(KeyCode.Escape);
+        EngineHost.Frame();
+        Input.HeldKeys.Clear();
+        GameObject shown = GameObject.Find("NativeAd").transform.Cast<Transform>().Single(t => t.gameObject.activeSelf).gameObject;
+        PlayerData.bGetStellarFox = PlayerData.bGetColorDash = PlayerData.bGetGrab = PlayerData.bGetSyndra = PlayerData.bGetKarthus = 0;
+        int gold = PlayerData.Gold;
+        string printed = RewardTests.Printed(() => { shown.SendMessage("OnClick"); shown.SendMessage("OnClick"); });
+        Assert.Equal(2, Regex.Matches(printed, "OpenURL https://play\\.google\\.com/").Count);
+        Assert.Equal(gold + 1000, PlayerData.Gold);
+        Assert.Equal(1, PlayerPrefs.GetInt(shown.name.Substring(4)));
+        Assert.False(UIManager.uiManager.Event.GetComponent<EventPage>().Text[Array.IndexOf(Games, shown.name)].activeSelf);
     }
+
+    static readonly string[] Games = { "btn_StellarFox", "btn_ColorDash", "btn_Grab", "btn_Syndra", "btn_Karthus" };
 
     [Fact]
     public void J4_SkinShopBuysAndSelects()

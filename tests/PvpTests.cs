@@ -24,7 +24,7 @@ public class PvpTests
         Assert.Contains("txt_Attack \"100\"", o);
         Assert.Contains("SelectSkin\n  btn_Back []\n  btn_Next []\n  Ezreal_1\n", o);
         // btn_Back hid the choice; the next press shows it again at the skin picked with btn_Next
-        Assert.Contains("\n  btn_Ready_Player_1 []\n    txt_Ready \"Ready\"\nSelectSkin\n  btn_Back []\n  btn_Prev []\n  Ezreal_2\nReady\n", o);
+        Assert.Contains("\n  btn_Ready_Player_1 []\n    txt_Ready \"Ready\"\nSound Click\nSelectSkin\n  btn_Back []\n  btn_Prev []\n  Ezreal_2\nSound Click\nReady\n", o);
         Assert.Contains("Ezreal_2(Clone) @0,-6.5", o); // player 1's chosen skin below, player 2 above
         Assert.Contains("Ezreal_1(Clone) @0,6.5", o);
         Assert.Contains("Player_1_UI\n  Player_1_Joystick", o);

@@ -71,7 +71,7 @@ public class RewardTests
     [Fact]
     public void J9_SettingsAndTheShareQuest()
     {
-        Run run = Run.Game("wait 2.5\ntap btn_Setting\nshow Settings\ntap btn_Sound\ntap btn_Joystick\nshow Settings\n" +
+        Run run = Run.Game("wait 2.5\ntap btn_Shop\ntap Skin_4/btn_Buy\ntap btn_Setting\nshow Settings\ntap btn_Sound\ntap btn_Joystick\nshow Settings\n" +
             "tap btn_Rate\ntap btn_Facebook\ntap btn_MasterOfGrab\ntap btn_Ranking\ntap btn_Achievement\ntap btn_Setting\n" +
             "tap btn_Share\nfocus false\nfocus true\nshow Camera\ntap btn_Share\nfocus false\nfocus true\ntap btn_Main\nshow QuestGrid\n");
         Assert.Equal("", run.Err);
@@ -80,6 +80,9 @@ public class RewardTests
         Assert.Equal("1", run.Pref("Sound"));
         Assert.Equal("1", run.Pref("JoystickLock"));
         Assert.DoesNotContain("Sound GetGoldAD", run.Out); // sound off: the reward popups are silent
+        // The click sound: btn_Shop and btn_Setting; not the unaffordable Skin_4/btn_Buy, nor any tap with sound off.
+        Assert.Equal(2, Count(run.Out, "Sound Click\n"));
+        Assert.Contains("Sound Click\nSettings\n", run.Out);
         Assert.Matches("OpenURL market://details\\?id=\\S+\nOpenURL https://www\\.facebook\\.com/\\S+\nOpenURL https://play\\.google\\.com/\\S+\nLeaderboard shown\nAchievements shown\n", run.Out);
         Assert.Equal(2, Count(run.Out, "startActivity chooser \"Share\" Intent action=android.intent.action.SEND type=text/plain android.intent.extra.SUBJECT=\""));
         Assert.Contains("android.intent.extra.TEXT=\"Download the game on play store at\n", run.Out);
@@ -120,7 +123,7 @@ public class RewardTests
 
     // ---- in-process rules, on the lobby scene ----
 
-    static string Printed(Action action)
+    internal static string Printed(Action action)
     {
         TextWriter old = Console.Out;
         var sw = new StringWriter();

@@ -61,7 +61,7 @@ namespace Scenes
             {
                 GameObject tab = Obj(MenuTabs[i], menu);
                 UILabel label = ui.MenuButtons[i] = tab.AddComponent<UILabel>();
-                UIButton button = tab.AddComponent<UIButton>();
+                UIButton button = Clickable(tab);
                 if (i > 0)
                 {   // as MainMenuTab leaves the buttons that are not chosen
                     label.color = button.defaultColor = new Color(223f / 255f, 215f / 255f, 148f / 255f);
@@ -154,9 +154,6 @@ namespace Scenes
                 page.Strings[EventGames.Length + i] = Label("txt_Install", entry); // rows 45..49
                 page.Text[i] = page.Strings[EventGames.Length + i].gameObject;   // hidden once paid
                 page.Descript[i] = Label("txt_Descript", entry).gameObject;   // row 50
-                NativAds ad = entry.AddComponent<NativAds>();
-                ad.Title = Label("txt_AdTitle", entry);
-                ad.Descript = Label("txt_AdDescript", entry);
             }
 
             // ---- Settings tab ----
@@ -184,6 +181,17 @@ namespace Scenes
             ui.ExitPopupText = Label("txt_Message", exit);
             ui.ExitPopupYes = Caption(Button("btn_Yes", exit, ui.QuitGame));
             ui.ExitPopupNo = Caption(Button("btn_No", exit, () => ui.ClosePopup(exit)));
+            // One promotion card of the five at each opening; a card does what its Event tab entry does.
+            RandomAds nativeAd = Add<RandomAds>("NativeAd", exit);
+            nativeAd.Ads = new GameObject[EventGames.Length];
+            for (int i = 0; i < EventGames.Length; i++)
+            {
+                GameObject card = nativeAd.Ads[i] = Button(EventGames[i], nativeAd.gameObject, null).gameObject;
+                EventDelegate.Add(card.GetComponent<UIButton>().onClick, () => page.GetReward(card));
+                NativAds ad = card.AddComponent<NativAds>();
+                ad.Title = Label("txt_AdTitle", card);
+                ad.Descript = Label("txt_AdDescript", card);
+            }
 
             GameObject notice = ui.NoticePopup = Obj("NoticePopup", lobby, false);
             ui.warningText = Label("txt_Message", notice);

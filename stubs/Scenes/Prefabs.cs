@@ -62,7 +62,7 @@ namespace Scenes
             {
                 GameObject go = Obj("ListItem");
                 go.AddComponent<UISprite>();
-                go.AddComponent<UIButton>();
+                Clickable(go);
                 ItemInfo info = go.AddComponent<ItemInfo>();
                 info.item_Price = Label("item_Price", go);
                 return go;

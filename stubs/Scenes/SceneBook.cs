@@ -52,8 +52,19 @@ namespace Scenes
         {
             GameObject go = Obj(name, parent, active);
             go.AddComponent<UISprite>();
-            UIButton b = go.AddComponent<UIButton>();
+            UIButton b = Clickable(go);
             if (onClick != null) EventDelegate.Add(b.onClick, onClick);
+            return b;
+        }
+
+        /// <summary>The buttons' click sound, a placeholder: the game loads no file for it.</summary>
+        static readonly AudioClip Click = new AudioClip { name = "Click" };
+
+        /// <summary>Makes go a button: its UIButton, and the ButtonSound that every button carries.</summary>
+        static UIButton Clickable(GameObject go)
+        {
+            UIButton b = go.AddComponent<UIButton>();
+            go.AddComponent<ButtonSound>().sound = Click;
             return b;
         }
     }
