@@ -70,7 +70,8 @@ public class LobbyTests
         Assert.False(UIManager.uiManager.Event.GetComponent<EventPage>().Text[Array.IndexOf(Games, shown.name)].activeSelf);
     }
 
-    static readonly string[] Games = { "btn_StellarFox", "btn_ColorDash", "btn_Grab", "btn_Syndra", "btn_Karthus" };
+    /// <summary>The promoted games, in EventPage's index order.</summary>
+    internal static readonly string[] Games = { "btn_StellarFox", "btn_ColorDash", "btn_Grab", "btn_Syndra", "btn_Karthus" };
 
     [Fact]
     public void J4_SkinShopBuysAndSelects()

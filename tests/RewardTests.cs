@@ -250,7 +250,7 @@ public class RewardTests
         ui.MainMenuTab(GameObject.Find("btn_OtherGame"));
         PlayerData.bGetStellarFox = PlayerData.bGetColorDash = PlayerData.bGetGrab = PlayerData.bGetSyndra = PlayerData.bGetKarthus = 0;
         PlayerData.Gold = 0;
-        string[] games = { "btn_StellarFox", "btn_ColorDash", "btn_Grab", "btn_Syndra", "btn_Karthus" };
+        string[] games = LobbyTests.Games;
         string[] keys = { "StellarFox", "ColorDash", "Grab", "Syndra", "Karthus" };
         var urls = games.Select(g => Printed(() => page.GetReward(GameObject.Find(g)))).ToList();
         Assert.Equal(5000, PlayerData.Gold);
