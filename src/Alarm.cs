@@ -98,7 +98,7 @@ public class Alarm : MonoBehaviour
 				for (int i=0;i<price.Length;i++)
 				{
 
-						if (PlayerData.Gold >= price[i])
+						if (levels[i] < 10 && PlayerData.Gold >= price[i])
 						{
 							 Image_Alarm.SetActive (true);
 						}

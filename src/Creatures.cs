@@ -33,7 +33,10 @@ public class Creatures : MonoBehaviour {
 		HPMax = 100 * GameEngine.StageLevel;
 		CurrentHP = HPMax;
         
-        // Slow restores speed to this value rather than dividing the slow back out.
+        // A re-enabled creature starts again from the base speed, unslowed, whatever it was doing
+        // when it was disabled.
+        speed = 5f;
+        bSlow = false;
         prevSpeed = speed;
 	}
 
@@ -139,7 +142,8 @@ public class Creatures : MonoBehaviour {
 		this.bSlow = true;
 		this.SlowEffect_Particle.rateOverTime = 7f;
 		yield return new WaitForSeconds(time);
-		this.speed = this.prevSpeed;
+		// The slow is divided back out, so a reversal or dash made meanwhile is kept.
+		this.speed = this.speed / (1f - slow);
 		this.SlowEffect_Particle.rateOverTime = 0f;
 		this.bSlow = false;
 	}

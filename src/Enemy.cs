@@ -107,6 +107,7 @@ public class Enemy : MonoBehaviour
 
     public bool bChargingStatic; // 스태틱 충전 체크
     bool bAttackBuff; // 공격력 일시 버프 체크
+    Coroutine slowRoutine, speedUpRoutine, attackBuffRoutine;
     public static int GuardianAngel_Cool = 3;
     private void OnEnable()
     {
@@ -207,10 +208,11 @@ public class Enemy : MonoBehaviour
         }
 
         // Each of these coroutines restarts itself at its end, so one start per enable keeps
-        // movement, dashing and attacking looping.
-        StartCoroutine(StartMove());
-        StartCoroutine(Skill());
-        StartCoroutine(AttackTimer());
+        // movement, dashing and attacking looping. They go by name, so the player's death can
+        // stop them in Update.
+        StartCoroutine("StartMove");
+        StartCoroutine("Skill");
+        StartCoroutine("AttackTimer");
         DeathDanceEffect();
     }
     /*----------------------
@@ -525,10 +527,10 @@ public class Enemy : MonoBehaviour
         }
         if (GameEngine.Player_1.GetComponent<Player>().bDead)
         {
-            StopCoroutine(StartMove());
-            StopCoroutine(Skill());
-            StopCoroutine(ChargingStatic());
-            StopCoroutine(AttackTimer());
+            StopCoroutine("StartMove");
+            StopCoroutine("Skill");
+            StopCoroutine("ChargingStatic");
+            StopCoroutine("AttackTimer");
         }
     }
     /*----------------------
@@ -841,13 +843,13 @@ public class Enemy : MonoBehaviour
             {
                 // With no cooldown items, stage 10 gives 2 to 5 seconds. The clamp below holds the
                 // floor at 2 * (1 - TotalCooldown) when the upper bound drops below it.
-                Cooltime = Random.Range(2 * (1 - TotalCooldown), 8f - 0.3f * GameEngine.StageLevel * (1 - TotalCooldown));   // 적의 공격 쿨타임
+                Cooltime = Random.Range(2 * (1 - TotalCooldown), (8f - 0.3f * GameEngine.StageLevel) * (1 - TotalCooldown));   // 적의 공격 쿨타임
                 if (Cooltime < 2 * (1 - TotalCooldown))
                 {
                     Cooltime = 2 * (1 - TotalCooldown);
                 }
             }
-            StartCoroutine(AttackTimer());
+            StartCoroutine("AttackTimer");
         }
     }
     /*-------------------
@@ -988,7 +990,7 @@ public class Enemy : MonoBehaviour
             obj.layer = 13;
             obj.transform.localScale = new Vector3(2, 2, 2);
             obj.transform.position = transform.position;
-            obj.GetComponent<Bullet>().BulletImage.transform.rotation = Quaternion.Euler(0, 0, angle);
+            obj.GetComponent<Bullet>().BulletImage.transform.rotation = Quaternion.Euler(0, 0, Magicangle);
             obj.GetComponent<Bullet>().Dir = dir; // 적들은 패턴으로 발사함
             if (Crit > 0)
             {
@@ -1036,7 +1038,7 @@ public class Enemy : MonoBehaviour
         // it is always at least 1 s.
         moveInterval = Random.Range(1f, 6f - 0.2f * GameEngine.StageLevel);
         if (moveInterval < 1f) { moveInterval = 1f; }
-        StartCoroutine(StartMove());
+        StartCoroutine("StartMove");
     }
     /*---------------------------------------------------
      * 이동 함수
@@ -1045,11 +1047,11 @@ public class Enemy : MonoBehaviour
     {
         if (GameEngine.bGameStart && !bDead && !bSkilling && bMove && !GameEngine.bPause)
         {
-            // DeadmanStack's sign is flipped on each change of facing. Because it is added to
-            // Speed, its sign changes the step size in MoveTowards.
+            // DeadmanStack is kept positive on either facing, since MoveTowards takes a distance
+            // and the stack adds to Speed.
             if (pos.x > transform.position.x)
             {
-                if (DeadmanStack > 0)
+                if (DeadmanStack < 0)
                 {
                     DeadmanStack *= -1;
                 }
@@ -1172,7 +1174,7 @@ public class Enemy : MonoBehaviour
             bMove = false;
             bSkilling = true;
             StartCoroutine(MoveFlash(pos));
-            StartCoroutine(Skill());
+            StartCoroutine("Skill");
             if (OwnedSpecialItem[5] | OwnedSpecialItem[21] | OwnedSpecialItem[22])
             {
                 if (!bAddDamage)
@@ -1252,8 +1254,8 @@ public class Enemy : MonoBehaviour
     -----------------*/
     public void Slowed(float time, float slow)
     {
-        StopCoroutine(Slow(time, slow));
-        StartCoroutine(Slow(time, slow));
+        if (slowRoutine != null) StopCoroutine(slowRoutine);
+        slowRoutine = StartCoroutine(Slow(time, slow));
     }
 
     IEnumerator Slow(float time, float slow)
@@ -1277,8 +1279,8 @@ public class Enemy : MonoBehaviour
     ---------------*/
     public void SpeedUp(float time, float fast)
     {
-        StopCoroutine(ApplySpeedUp(time, fast));
-        StartCoroutine(ApplySpeedUp(time, fast));
+        if (speedUpRoutine != null) StopCoroutine(speedUpRoutine);
+        speedUpRoutine = StartCoroutine(ApplySpeedUp(time, fast));
     }
 
     IEnumerator ApplySpeedUp(float time, float fast)
@@ -1340,8 +1342,8 @@ public class Enemy : MonoBehaviour
     -----------------*/
     public void Charging()
     {
-        StopCoroutine(ChargingStatic());
-        StartCoroutine(ChargingStatic());
+        StopCoroutine("ChargingStatic");
+        StartCoroutine("ChargingStatic");
     }
     /*-----------------
      * 회피
@@ -1370,17 +1372,17 @@ public class Enemy : MonoBehaviour
     -----------------*/
     public void AttackBuff(float time, float amount)
     {
-        StopCoroutine(ApplyAttackBuff(time, amount));
-        StartCoroutine(ApplyAttackBuff(time, amount));
+        if (attackBuffRoutine != null) StopCoroutine(attackBuffRoutine);
+        attackBuffRoutine = StartCoroutine(ApplyAttackBuff(time, amount));
     }
 
     IEnumerator ApplyAttackBuff(float time, float amount)
     {
-        prevAttack = Attack;
         if (!bAttackBuff)
         {
-            // The boost applies only if no attack buff is active. amount 0.5 on Attack 40 gives
-            // 60.
+            // The boost applies only if no attack buff is active, and the unbuffed Attack is kept
+            // for its end. amount 0.5 on Attack 40 gives 60.
+            prevAttack = Attack;
             Attack = (int)(Attack * (1 + amount));
         }
         bAttackBuff = true;

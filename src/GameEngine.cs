@@ -632,44 +632,45 @@ public class GameEngine : MonoBehaviour
 
         if (PlayerData.bCheckSkip == 1)
         {
-            // With skip checked, the run starts at stage 2 * Tier + 1. Tier 0 has no case, so
-            // StageLevel and Gold keep their current values.
+            // With skip checked, the run starts at stage 2 * Tier + 1 with the gold the skipped
+            // stages pay; a run from stage 1 starts with none. Tier 0 has no case, so StageLevel
+            // and Gold keep their current values.
             switch (PlayerData.Tier)
             {
                 case 1:
                     StageLevel = 3;
-                    Gold = (int)((888888888 + (300 * (StageLevel - 1) + ((StageLevel - 1) * 50))) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
+                    Gold = (int)((300 * (StageLevel - 1) + ((StageLevel - 1) * 50)) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
                     break;
                 case 2:
                     StageLevel = 5;
-                    Gold = (int)((888888888 + (300 * (StageLevel - 1) + ((StageLevel - 1) * 50))) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
+                    Gold = (int)((300 * (StageLevel - 1) + ((StageLevel - 1) * 50)) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
                     break;
                 case 3:
                     StageLevel = 7;
-                    Gold = (int)((888888888 + (300 * (StageLevel - 1) + ((StageLevel - 1) * 50))) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
+                    Gold = (int)((300 * (StageLevel - 1) + ((StageLevel - 1) * 50)) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
                     break;
                 case 4:
                     StageLevel = 9;
-                    Gold = (int)((888888888 + (300 * (StageLevel - 1) + ((StageLevel - 1) * 50))) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
+                    Gold = (int)((300 * (StageLevel - 1) + ((StageLevel - 1) * 50)) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
                     break;
                 case 5:
                     StageLevel = 11;
-                    Gold = (int)((888888888 + (300 * (StageLevel - 1) + ((StageLevel - 1) * 50))) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
+                    Gold = (int)((300 * (StageLevel - 1) + ((StageLevel - 1) * 50)) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
                     break;
                 case 6:
                     StageLevel = 13;
-                    Gold = (int)((888888888 + (300 * (StageLevel - 1) + ((StageLevel - 1) * 50))) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
+                    Gold = (int)((300 * (StageLevel - 1) + ((StageLevel - 1) * 50)) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
                     break;
                 case 7:
                     StageLevel = 15;
-                    Gold = (int)((888888888 + (300 * (StageLevel - 1) + ((StageLevel - 1) * 50))) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
+                    Gold = (int)((300 * (StageLevel - 1) + ((StageLevel - 1) * 50)) * (1 + (PlayerData.GoldRune_LV * Global.GoldRune_Increase)));
                     break;
             }
         }
         else
         {
             StageLevel = 1;
-            Gold = 888888888;
+            Gold = 0;
         }
 
 

@@ -180,15 +180,15 @@ public class Global : MonoBehaviour {
             I.baseName = item.GetAttribute("Name");
             // GetAttribute returns an empty string for a missing attribute, and Convert throws
             // FormatException on it. Every numeric and Passive attribute must therefore be present
-            // on each item.
+            // on each item. Decimals are read with a point whatever the device's culture.
             I.index = System.Convert.ToInt32(item.GetAttribute("Index"));
             I.attack = System.Convert.ToInt32(item.GetAttribute("Attack"));
             I.defence = System.Convert.ToInt32(item.GetAttribute("Defence"));
             I.HP = System.Convert.ToInt32(item.GetAttribute("HP"));
-            I.speed = System.Convert.ToSingle(item.GetAttribute("Speed"));
+            I.speed = System.Convert.ToSingle(item.GetAttribute("Speed"), System.Globalization.CultureInfo.InvariantCulture);
             I.crit = System.Convert.ToInt32(item.GetAttribute("Crit"));
-            I.cool = System.Convert.ToSingle(item.GetAttribute("Cool"));
-            I.lifesteal = System.Convert.ToSingle(item.GetAttribute("Lifesteal"));
+            I.cool = System.Convert.ToSingle(item.GetAttribute("Cool"), System.Globalization.CultureInfo.InvariantCulture);
+            I.lifesteal = System.Convert.ToSingle(item.GetAttribute("Lifesteal"), System.Globalization.CultureInfo.InvariantCulture);
             I.price = System.Convert.ToInt32(item.GetAttribute("Price"));
             I.tier = System.Convert.ToInt32(item.GetAttribute("Tier"));
             I.imageName = item.GetAttribute("ImageName");

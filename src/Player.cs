@@ -145,6 +145,8 @@ public class Player : MonoBehaviour {
     //AttackBuff
     private bool bAttackBuff;
 
+    private Coroutine shieldRoutine, slowRoutine, speedUpRoutine, attackBuffRoutine;
+
 
 
 
@@ -237,10 +239,10 @@ public class Player : MonoBehaviour {
         // leaving only UI references bound.
         if (GameEngine.bGameStart) {
             //re-initialize boolean value
-            StopCoroutine("Shield");
-            StopCoroutine("ApplySpeedUp");
-            StopCoroutine("Slow");
-            StopCoroutine("ApplyAttackBuff");
+            if (shieldRoutine != null) StopCoroutine(shieldRoutine);
+            if (speedUpRoutine != null) StopCoroutine(speedUpRoutine);
+            if (slowRoutine != null) StopCoroutine(slowRoutine);
+            if (attackBuffRoutine != null) StopCoroutine(attackBuffRoutine);
             bDead = false;
             bSkilling = false;
 
@@ -423,23 +425,23 @@ public class Player : MonoBehaviour {
                             // screen.
                             if ((touchpos.x < 0 && touchpos.y < 0)) {
                                 bTouch = true;
-                                // The claimed touch index is remembered. Its Ended phase releases
-                                // the joystick.
-                                touchNum = i;
+                                // The claimed touch's finger id is remembered, since indexes shift
+                                // when another finger lifts. Its Ended phase releases the joystick.
+                                touchNum = touch.fingerId;
                                 joystick.transform.position = new Vector3(touchpos.x, touchpos.y, 0);
                             }
                         }
                         else if (Type == 2) {
                             if ((touchpos.x > 0 && touchpos.y > 0)) {
                                 bTouch = true;
-                                touchNum = i;
+                                touchNum = touch.fingerId;
                                 joystick.transform.position = new Vector3(touchpos.x, touchpos.y, 0);
                             }
                         }
                         joystick.JoystickMoved();
                     }
                 }
-                else if (Input.GetTouch(touchNum).phase == TouchPhase.Ended) {
+                else if (touch.fingerId == touchNum && touch.phase == TouchPhase.Ended) {
                     joystick.transform.localPosition = joystick_OriginPos;
                     joystick.JoystickReset();
                     bTouch = false;
@@ -603,8 +605,9 @@ public class Player : MonoBehaviour {
 
     public void DeathDanceEffect() {
         if (OwnedSpecialItem[41]) {
-            // Started by name, so it can be stopped by name. It loops forever and idles while the
-            // stack is empty.
+            // Started by name, so the last round's loop is stopped by name first. It loops forever
+            // and idles while the stack is empty.
+            StopCoroutine("DeathDanceBleed");
             StartCoroutine("DeathDanceBleed");
         }
     }
@@ -1365,8 +1368,8 @@ public class Player : MonoBehaviour {
     }
 
     public void Slowed(float time, float slow) {
-        StopCoroutine(Slow(time, slow));
-        StartCoroutine(Slow(time, slow));
+        if (slowRoutine != null) StopCoroutine(slowRoutine);
+        slowRoutine = StartCoroutine(Slow(time, slow));
     }
 
     //Slow debuff
@@ -1390,8 +1393,8 @@ public class Player : MonoBehaviour {
     }
 
     public void SpeedUp(float time, float fast) {
-        StopCoroutine(ApplySpeedUp(time, fast));
-        StartCoroutine(ApplySpeedUp(time, fast));
+        if (speedUpRoutine != null) StopCoroutine(speedUpRoutine);
+        speedUpRoutine = StartCoroutine(ApplySpeedUp(time, fast));
     }
 
     IEnumerator ApplySpeedUp(float time, float fast) {
@@ -1413,7 +1416,7 @@ public class Player : MonoBehaviour {
     /// cuts Attack to 30% for the duration.
     /// </summary>
     public void GenerateShield(float time, int amount, int index) {
-        StartCoroutine(Shield(time, amount, index));
+        shieldRoutine = StartCoroutine(Shield(time, amount, index));
     }
 
     IEnumerator Shield(float time, int amount, int index) {
@@ -1481,16 +1484,15 @@ public class Player : MonoBehaviour {
     }
 
     public void AttackBuff(float time, float amount) {
-        StopCoroutine(ApplyAttackBuff(time, amount));
-        StartCoroutine(ApplyAttackBuff(time, amount));
+        if (attackBuffRoutine != null) StopCoroutine(attackBuffRoutine);
+        attackBuffRoutine = StartCoroutine(ApplyAttackBuff(time, amount));
     }
 
     IEnumerator ApplyAttackBuff(float time, float amount) {
-        // prevAttack is recaptured on every call. A second buff started during the first would
-        // therefore save the already buffed value.
-        prevAttack = Attack;
         if (!bAttackBuff) {
-            // Attack 30 with amount 0.5 becomes 45. Truncation to int drops any fraction.
+            // prevAttack keeps the unbuffed value, so a buff renewed while one runs still ends
+            // there. Attack 30 with amount 0.5 becomes 45. Truncation to int drops any fraction.
+            prevAttack = Attack;
             Attack = (int)(Attack * (1 + amount));
         }
         

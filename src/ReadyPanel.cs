@@ -164,12 +164,12 @@ public class ReadyPanel : MonoBehaviour {
 
     /// <summary>
     /// Runs every frame to keep the gold label and the buy button's affordability in step with
-    /// gold. This check ignores the 6-item limit.
+    /// gold and the 6-item limit.
     /// </summary>
     void Update() {
         txt_Gold.text = gold.ToString();
         if (SelectedItem != null) {
-			if (gold < SelectedItem.Price) {
+			if (gold < SelectedItem.Price || OwnItems.Count >= 6) {
 				buy_button.enabled = false;
 				buy_button.GetComponent<UISprite>().alpha = 0.5f;
 				Strings[1].color = new Color(1, 0, 0);
@@ -244,9 +244,8 @@ public class ReadyPanel : MonoBehaviour {
                             
                             buyList[i].gameObject.SetActive(true);
                             OwnItems.Add(buyList[i]);
-                            // Ownership is one flag per item type. If two copies are owned,
-                            // selling one clears the flag even though the other copy is still
-                            // owned.
+                            // Ownership is one flag per item type. Selling one of two copies
+                            // keeps it, since the other copy is still owned.
                             OwnedSpecialItem[SelectedItem.index - 1] = true;
                             break;
                         }
@@ -324,7 +323,7 @@ public class ReadyPanel : MonoBehaviour {
         gold += item.Price;
         item.gameObject.SetActive(false);
         BuyListGrid.enabled = true;
-        OwnedSpecialItem[item.index - 1] = false;
+        OwnedSpecialItem[item.index - 1] = OwnItems.Exists(other => other != item && other.index == item.index);
         OwnItems.Remove(item);
         CheckStatus();
         GoldCheck();

@@ -71,7 +71,7 @@ public class ThirdParty_AD : MonoBehaviour
 
 		this.bannerView.OnAdLoaded += this.HandleAdLoaded;
 		this.bannerView.OnAdFailedToLoad += this.HandleAdFailedToLoad;
-		this.bannerView.OnAdLoaded += this.HandleAdOpened;
+		this.bannerView.OnAdOpening += this.HandleAdOpened;
 		this.bannerView.OnAdClosed += this.HandleAdClosed;
 		this.bannerView.OnAdLeavingApplication += this.HandleAdLeftApplication;
 		AdRequest request = new AdRequest.Builder().Build();

@@ -70,6 +70,11 @@ public class ThirdParty_GPS : MonoBehaviour
                 }
             });
         }
+        else
+        {
+            // Already signed in, e.g. when this wakes again: sends go through at once.
+            isLogin = true;
+        }
     }
 
     public void Logout()

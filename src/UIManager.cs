@@ -920,7 +920,7 @@ public class UIManager : MonoBehaviour {
 	public void ShareScreenshotWithText(string text)
 	{
 		string Subject = string.Empty;
-		string Text = string.Empty;
+		string Text = text;
 		string filePath = string.Empty;
 		
 		filePath = Application.persistentDataPath + "/" + ScreenshotName;
@@ -935,8 +935,8 @@ public class UIManager : MonoBehaviour {
 		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse","file://" + filePath); 
 		intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_STREAM"),uriObject);
 		intentObject.Call<AndroidJavaObject>("setType","image/png");
-		// Subject and Text stay empty in this method, and the text parameter is not used.
-		intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_TEXT"),Subject);
+		// The given text is the message and the chooser's title; Subject stays empty.
+		intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_TEXT"),Text);
 		
 		AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); 
 		AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

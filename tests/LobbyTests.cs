@@ -341,4 +341,15 @@ public class LobbyTests
             Done(root, savedPath);
         }
     }
+
+    [Fact]
+    public void TheSignInServiceWakingAgainWhileSignedInStillReports()
+    {
+        Scene.Lobby();
+        EngineHost.RunSeconds(0.1f);
+        Assert.True(Social.localUser.authenticated);
+        var again = new GameObject("GPS").AddComponent<ThirdParty_GPS>();
+        Assert.True(again.isLogin);
+        UnityEngine.Object.Destroy(again.gameObject);
+    }
 }

@@ -35,6 +35,33 @@ public class PvpTests
         Assert.Contains("txt_Gold \"10000\"", o.Substring(win1));   // the new round's shop
         Assert.Contains("btn_GameStart []\n  Label \"Game Start\"", o.Substring(win2));
     }
+    [Fact]
+    public void AMovingJoystickIsReleasedByItsOwnFingerAfterTheOtherLifts()
+    {
+        var (p1, p2) = PvpShop();
+        foreach (ReadyPanel panel in new[] { p1, p2 })
+            for (int press = 0; press < 2; press++)
+                panel.GameReady(panel.transform.Find("btn_Ready_Player_" + (panel == p1 ? 1 : 2)).gameObject);
+        Transform two = GameObject.Find("Player_2_Joystick").transform;
+        int lockWas = PlayerData.JoystickLock;
+        PlayerData.JoystickLock = 1;
+        Touch a = new Touch { position = new Vector2(100, 100), fingerId = 0 }, b = new Touch { position = new Vector2(1180, 620), fingerId = 1 };
+        void Fingers(params Touch[] touches) { Input.Touches.Clear(); Input.Touches.AddRange(touches); EngineHost.Frame(); }
+        try
+        {
+            // Player 1's finger (lower left) comes first, player 2's (upper right) second.
+            a.phase = TouchPhase.Began; Fingers(a);
+            a.phase = TouchPhase.Stationary; b.phase = TouchPhase.Began; Fingers(a, b);
+            Assert.NotEqual(new Vector3(400, -90, 0), two.localPosition);
+            a.phase = TouchPhase.Ended; b.phase = TouchPhase.Stationary; Fingers(a, b);
+            Fingers(b);
+            // Player 2's finger is now the first touch; its lift still releases its joystick.
+            b.phase = TouchPhase.Ended; Fingers(b);
+            Assert.Equal(new Vector3(400, -90, 0), two.localPosition);
+        }
+        finally { PlayerData.JoystickLock = lockWas; Input.Touches.Clear(); }
+    }
+
     /// <summary>The GameScene lobby (loading the first scene once per process), then btn_GameStart, btn_PVP.</summary>
     static (ReadyPanel, ReadyPanel) PvpShop()
     {

@@ -18,6 +18,11 @@ public class ResourceTests
         Assert.Equal(20, items[2].defence);
         Assert.Equal(60, items[3].HP);
         Assert.Equal(0.35f, items[4].speed);
+        // A device whose culture writes decimals with a comma reads the same values.
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { Assert.Equal(0.35f, Global.ItemRead("XML/Items")[4].speed); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

@@ -20,7 +20,7 @@ public class SoloTests
         Assert.Contains("txt_EnemyTypeName \"Classic Hero\"", run.Out);
         Assert.Equal(43, Regex.Matches(run.Out, @"ListItem\(Clone\) \[Item_\d+\]\n\s+item_Price ""\d+""").Count);
         Assert.Contains("item_Price \"350\"", run.Out);
-        Assert.Contains("txt_Gold \"888888888\"", run.Out);
+        Assert.Contains("txt_Gold \"0\"", run.Out); // a run from stage 1 starts with no gold
         // Stage 1: one basic item (1..5) on top of attack 30, HP 100, defence 0.
         int k = int.Parse(Regex.Match(run.Out, @"EnemyItem_1 \[Item_(\d)\]").Groups[1].Value);
         Assert.InRange(k, 1, 5);
@@ -44,23 +44,24 @@ public class SoloTests
             "tap " + shop + "btn_Elixer\nwait 0.3\nshow " + shop + "Stat_Attack\n" +
             "key Escape\nshow NoticePopup/txt_Message\ntap NoticePopup/btn_No\n" +
             "tap " + shop + "btn_StartGame\nshow EmptyWarning/txt_Message\ntap " + shop + "btn_StartGame\nshow RockCrab(Clone)\n",
-            "AttackRune_LV=5\nTearStack=300\nBuyItemCapacity=1\n");
+            "AttackRune_LV=5\nTearStack=300\nBuyItemCapacity=1\nTier=7\nbCheckSkip=1\nGoldRune_LV=10\n");
         Assert.Equal("", run.Err);
         Assert.Contains("txt_ItemName \"Long Sword\"", run.Out);
         Assert.Contains("txt_ItemPrice \"350\"", run.Out);
         Assert.Contains("txt_DescriptItem_1 \"Attack +12\"", run.Out);
-        // (30 + 12 + tear 300/100) × rune 1.15 = 51; gold −350.
-        Assert.Contains("BuyListGrid\n  BuySlot_1 [Item_1]\nStat_Attack \"51\"\ntxt_Gold \"888888538\"", run.Out);
+        // Skipped to stage 15: (300 + 50) × 14 × gold rune 1.5 = 7350. (30 + 12 + tear 300/100) ×
+        // rune 1.15 = 51; gold −350.
+        Assert.Contains("BuyListGrid\n  BuySlot_1 [Item_1]\nStat_Attack \"51\"\ntxt_Gold \"7000\"", run.Out);
         // Capacity 1: the second buy is off and does nothing.
         Assert.Contains("Btn_Buy [] (off)", run.Out);
         Assert.Equal(2, Regex.Matches(run.Out, @"BuySlot_1 \[Item_1\]").Count);
         // Sold back at full price.
-        Assert.Contains("BuyListGrid\ntxt_Gold \"888888888\"", run.Out);
+        Assert.Contains("BuyListGrid\ntxt_Gold \"7350\"", run.Out);
         // Bonus attack: 3000, then 4000; +20 each: (30 + 3 + 40) × 1.15 = 83.
         Assert.Contains("txt_Price \"4000\"", run.Out);
-        Assert.Contains("txt_Gold \"888881888\"\nStat_Attack \"83\"", run.Out);
-        // Reward video once: +600.
-        Assert.Contains("txt_Gold \"888882488\"", run.Out);
+        Assert.Contains("txt_Gold \"350\"\nStat_Attack \"83\"", run.Out);
+        // Reward video once: +100 × 15 + 500.
+        Assert.Contains("txt_Gold \"2350\"", run.Out);
         Assert.Contains("Stat_Attack \"91\"", run.Out); // elixir ×1.1
         Assert.Contains("txt_Message \"Leave the game? Your progress will be lost.\"", run.Out);
         Assert.Contains("txt_Message \"You have no items. Start anyway?\"", run.Out);
@@ -283,6 +284,62 @@ public class SoloTests
         P.OwnedSpecialItem[33] = true;
         Hit(13, 200);
         Assert.Equal(940, E.CurrentHP);
+    }
+
+    [Fact]
+    public void TimedEffectsRenewedEndOnceAndARoundRestartStopsThem()
+    {
+        Arena();
+        foreach (object b in new object[] { P, E }) foreach (string f in new[] { "bAttackBuff", "bSlow" }) Set(b, f, false);
+        // Attack buffs renewed at 3 s hold until 9 s and end at the unbuffed value; the hero's slow
+        // renewed at 1.5 s holds until 3.5 s.
+        E.Attack = 100; P.Attack = 100; P.Speed = 0.15f; Set(P, "prevSpeed", 0.15f);
+        E.AttackBuff(6, 0.2f); P.AttackBuff(6, 0.2f); P.Slowed(2, 0.4f);
+        EngineHost.RunSeconds(1.5f);
+        P.Slowed(2, 0.4f);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(0.09f, P.Speed, 4);
+        EngineHost.RunSeconds(0.5f);
+        E.AttackBuff(6, 0.2f); P.AttackBuff(6, 0.2f);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(0.15f, P.Speed, 4);
+        EngineHost.RunSeconds(2.5f);
+        Assert.Equal((120, 120), (E.Attack, P.Attack));
+        EngineHost.RunSeconds(3);
+        Assert.Equal((100, 100), (E.Attack, P.Attack));
+
+        // A new round stops the last round's shield, so it can't end this round's one.
+        GameEngine.Enemy.SetActive(false); // no bolts on the shield
+        try
+        {
+            P.GenerateShield(5, 30, 31);
+            EngineHost.RunSeconds(1);
+            GameEngine.bGameStart = true; P.StartSetting(); GameEngine.bGameStart = false;
+            P.GenerateShield(5, 10, 17);
+            EngineHost.RunSeconds(4.5f);
+            Assert.Equal(10, P.shield);
+        }
+        finally { GameEngine.Enemy.SetActive(true); }
+
+        // The rock crab: a slow ending mid-dash is divided back out, and re-enabled mid-dash it
+        // starts again at speed 5 (the direction flips at random).
+        var crab = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/RockCrab"));
+        crab.transform.position = new Vector3(1000, 1000, 0);
+        Creatures c = crab.GetComponent<Creatures>();
+        Func<float> speed = () => Math.Abs((float)typeof(Creatures).GetField("speed", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c));
+        c.Slowed(2, 0.4f);
+        EngineHost.RunSeconds(1.5f);
+        c.Damaged(false); // a hit dashes at once: ×4 for 1 s
+        EngineHost.RunSeconds(0.2f);
+        Assert.Equal(12f, speed(), 3);
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal(5f, speed(), 3);
+        c.Damaged(false);
+        EngineHost.RunSeconds(0.2f);
+        crab.SetActive(false);
+        crab.SetActive(true);
+        Assert.Equal(5f, speed(), 3);
+        UnityEngine.Object.Destroy(crab);
     }
 
     [Fact]

@@ -10,21 +10,17 @@ public class StageTests
 {
     const string Solo = "wait 2.5\ntap btn_GameStart\ntap btn_Solo\nwait 0.5\n";
 
-    /// <summary>Three Grand Blades, two Cold Cores (Q every 0.6 s), a Warden Shield and +300 HP, then the start.</summary>
-    const string StrongStart =
-        "tap ItemBuy_Solo/ListItem(Clone)#38\ntap ItemBuy_Solo/Btn_Buy\ntap ItemBuy_Solo/Btn_Buy\ntap ItemBuy_Solo/Btn_Buy\n" +
-        "tap ItemBuy_Solo/ListItem(Clone)#35\ntap ItemBuy_Solo/Btn_Buy\ntap ItemBuy_Solo/Btn_Buy\n" +
-        "tap ItemBuy_Solo/ListItem(Clone)#36\ntap ItemBuy_Solo/Btn_Buy\n" +
-        "tap ItemBuy_Solo/btn_HPUpgrade\ntap ItemBuy_Solo/btn_HPUpgrade\ntap ItemBuy_Solo/btn_HPUpgrade\n";
+    /// <summary>A run starts with no gold: saved tear stacks (+300 attack) and HP runes make the hero strong.</summary>
+    const string Strong = "TearStack=3000\nTearTier=9\nHPRune_LV=10\n";
 
     /// <summary>
-    /// The bolt flies straight up, so the hero sweeps the whole width and fires every 0.65 s until
-    /// the opponent (which wanders at random) is hit; with watch, the scene is shown every 0.325 s
-    /// so the half-second coin label is caught.
+    /// The second start press passes the empty warning. The bolt flies straight up, so the hero
+    /// sweeps the whole width and fires every 0.65 s until the opponent (which wanders at random)
+    /// is hit; with watch, the scene is shown every 0.325 s so the half-second coin label is caught.
     /// </summary>
     static string Fight(bool watch)
     {
-        var s = new StringBuilder("tap ItemBuy_Solo/btn_StartGame\npress Player_1_Joystick\ndrag Player_1_Joystick 100 0\nwait 2\n");
+        var s = new StringBuilder("tap ItemBuy_Solo/btn_StartGame\ntap ItemBuy_Solo/btn_StartGame\npress Player_1_Joystick\ndrag Player_1_Joystick 100 0\nwait 2\n");
         string wait = watch ? "wait 0.325\nshow Camera\nwait 0.325\nshow Camera\n" : "wait 0.65\n";
         for (int i = 0; i < 20; i++)
         {
@@ -39,9 +35,9 @@ public class StageTests
     [Fact]
     public void J15_StageWonPaysRewardsThenNextStageOrHome()
     {
-        Run run = Run.Game(Solo + StrongStart + "show ItemBuy_Solo/txt_Gold\n" + Fight(true) +
+        Run run = Run.Game(Solo + "show ItemBuy_Solo/txt_Gold\n" + Fight(true) +
             "tap Victory_Panel/ButtonPanel/btn_Next\nshow ItemBuy_Solo/txt_Gold\nshow ItemBuy_Solo/EnemyInfo\n" +
-            Fight(false) + "tap Victory_Panel/ButtonPanel/btn_Home\nwait 0.2\nshow Main\n");
+            Fight(false) + "tap Victory_Panel/ButtonPanel/btn_Home\nwait 0.2\nshow Main\n", Strong);
         Assert.Equal("", run.Err);
         Assert.Contains("DamageLabel(Clone)\n    Gold []\n    text \"+300\"", run.Out); // the coin label
         // Rewards 10 + 3·stage + playtime/2, saved; run gold +300 after stage 1.

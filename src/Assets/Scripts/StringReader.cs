@@ -16,8 +16,8 @@ namespace Assets.Scripts
 		public static string[,] LoadCSV(string sFilePath)
 		{
 			TextAsset data = Resources.Load<TextAsset>(sFilePath);
-			// Splits on Environment.NewLine, so the file's line endings must match the platform's.
-			string[] lines = data.ToString().Split(new[] {Environment.NewLine}, StringSplitOptions.None);
+			// Splits on CRLF or LF line endings, whichever the file was saved with.
+			string[] lines = data.ToString().Split(new[] {"\r\n", "\n"}, StringSplitOptions.None);
 			string[,] result = null;
 			
 			for (int y = 0; y < lines.Length; y++)
@@ -44,7 +44,7 @@ namespace Assets.Scripts
 		public static string[] LoadCSV(string sFilePath, int line)
 		{
 			TextAsset data = Resources.Load<TextAsset>(sFilePath);
-			string[] lines = data.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+			string[] lines = data.ToString().Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
 			string[] result = new string[lines.Length];
 
 			for (int y = 0; y < lines.Length; y++)
