@@ -15,7 +15,6 @@ public class Creatures : MonoBehaviour {
 	public float DamageReduce;
 	private Vector3 pos;
 	private float Dashtimer;
-	private float prevSpeed;
 	private bool bSlow;
 	private float speed = 5f;
 	private Coroutine slowRoutine;
@@ -37,7 +36,6 @@ public class Creatures : MonoBehaviour {
         // when it was disabled.
         speed = 5f;
         bSlow = false;
-        prevSpeed = speed;
 	}
 
 	private void Update()
