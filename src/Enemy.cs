@@ -953,7 +953,7 @@ public class Enemy : MonoBehaviour
             {
                 GameObject obj = Instantiate(Resources.Load("Prefabs/Bullet")) as GameObject;
                 GameEngine.Bullets.Add(obj);
-                obj.GetComponent<Bullet>().GetComponent<Bullet>().e = GetComponent<Enemy>();
+                obj.GetComponent<Bullet>().e = GetComponent<Enemy>();
                 obj.SetActive(true);
                 obj.layer = 13;
                 obj.transform.localScale = new Vector3(2, 2, 2);
@@ -985,7 +985,7 @@ public class Enemy : MonoBehaviour
         {
             GameObject obj = Instantiate(Resources.Load("Prefabs/Bullet")) as GameObject;
             GameEngine.Bullets.Add(obj);
-            obj.GetComponent<Bullet>().GetComponent<Bullet>().e = GetComponent<Enemy>();
+            obj.GetComponent<Bullet>().e = GetComponent<Enemy>();
             obj.SetActive(true);
             obj.layer = 13;
             obj.transform.localScale = new Vector3(2, 2, 2);

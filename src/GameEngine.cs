@@ -677,7 +677,7 @@ public class GameEngine : MonoBehaviour
         Solo_PauseButton.SetActive(true);
         PVP_PauseButton.SetActive(false);
         // selectedSkin must be a valid index into Player_Ezreal.
-        Player_1 = Instantiate(Player_Ezreal[PlayerData.selectedSkin]) as GameObject;
+        Player_1 = Instantiate(Player_Ezreal[PlayerData.selectedSkin]);
         Player_1.layer = 8;
         Player_1.transform.position = new Vector3(0f, -6.5f, 0f);
         Player_1.transform.localScale = new Vector3(Player_1.transform.localScale.x, Player_1.transform.localScale.y, Player_1.transform.localScale.z);
@@ -696,7 +696,7 @@ public class GameEngine : MonoBehaviour
                 enemyNum = Random.Range(0, StageLevel);
             }
         }
-        Enemy = Instantiate(Enemy_Ezreal[enemyNum]) as GameObject;
+        Enemy = Instantiate(Enemy_Ezreal[enemyNum]);
         Enemy.transform.position = new Vector3(0f, 6.5f, 0f);
         Enemy.GetComponent<Enemy>().StartSetting();
 
@@ -842,7 +842,7 @@ public class GameEngine : MonoBehaviour
         }
         
 
-        Enemy = Instantiate(Enemy_Ezreal[enemyNum]) as GameObject;
+        Enemy = Instantiate(Enemy_Ezreal[enemyNum]);
         Enemy.transform.position = new Vector3(0f, 6.5f, 0f);
         Enemy.GetComponent<Enemy>().StartSetting();
 

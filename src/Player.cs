@@ -157,19 +157,19 @@ public class Player : MonoBehaviour {
         SlowEffect_Particle = SlowEffect.emission;
         // Each effect object is created once and kept as a child of the hero across re-enables.
         if (DeadmanEffect == null) {
-            DeadmanEffect = Instantiate(Global.Deadman_Effect) as GameObject;
+            DeadmanEffect = Instantiate(Global.Deadman_Effect);
             DeadmanEffect.transform.SetParent(transform);
             DeadmanEffect.transform.localScale = Vector3.one;
             DeadmanEffect.transform.localPosition = new Vector3(0, 0, 1);
         }
         if (liandryEffect == null) {
-            liandryEffect = Instantiate(Global.Liandry_Effect) as GameObject;
+            liandryEffect = Instantiate(Global.Liandry_Effect);
             liandryEffect.transform.SetParent(transform);
             liandryEffect.transform.localScale = Vector3.one;
             liandryEffect.transform.localPosition = new Vector3(0, -1.27f, 0);
         }
         if (wondsEffect == null) {
-            wondsEffect = Instantiate(Global.Wounds_Effect) as GameObject;
+            wondsEffect = Instantiate(Global.Wounds_Effect);
             wondsEffect.transform.SetParent(transform);
             wondsEffect.transform.localScale = Vector3.one;
             wondsEffect.transform.localPosition = new Vector3(0, 0, -1);

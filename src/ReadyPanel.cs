@@ -84,7 +84,7 @@ public class ReadyPanel : MonoBehaviour {
     /// </summary>
     void ItemListing() {
         for(int i = 0;i < Global.ItemList.Count;i ++) {
-            GameObject item = Instantiate(Global.ItemList_Item) as GameObject;
+            GameObject item = Instantiate(Global.ItemList_Item);
             ItemInfo itemInfo = item.GetComponent<ItemInfo>();
             item.transform.parent = ItemListGrid.transform;
             item.transform.localScale = new Vector3(1, 1, 1);

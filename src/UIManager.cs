@@ -139,8 +139,8 @@ public class UIManager : MonoBehaviour {
 		// loadedObjects is static and outlives scene loads. Entries left from an earlier scene
 		// stay below this Main.
 		loadedObjects.Add (Main);
-		((UILabel)MenuButtons[0]).GetComponent<UILabel>().color = new Color(1f,1f,1f);//초기에는 최하단 버튼중 뷰었는 오브젝트만 밝은색으로변경
-		((UILabel)MenuButtons[0]).transform.localScale = new Vector3(1f,1f,1f);//초기화면일때 최하단 버튼중 보이는 오브젝트만 크기변경
+		MenuButtons[0].GetComponent<UILabel>().color = new Color(1f,1f,1f);//초기에는 최하단 버튼중 뷰었는 오브젝트만 밝은색으로변경
+		MenuButtons[0].transform.localScale = new Vector3(1f,1f,1f);//초기화면일때 최하단 버튼중 보이는 오브젝트만 크기변경
 		//초기화면스펙은 초기에 다른 버튼들보다 크게 만든다
 		if(bGoUpgrade)//인게임에서 배틀룬 부족시 강화창으로 왔을때
 		{
