@@ -371,14 +371,12 @@ public class Enemy : MonoBehaviour
         if (GameEngine.StageLevel >= 15 && GameEngine.StageLevel < 23)
         {
             // Stages 15 to 22 draw from index 5 to the end of the catalogue.
-            int index = Random.Range(5, Global.ItemList.Count);
-            return index;
+            return Random.Range(5, Global.ItemList.Count);
         }
         else
         {
             // Stage 23 and above draw only from index 21 onward.
-            int index = Random.Range(21, Global.ItemList.Count);
-            return index;
+            return Random.Range(21, Global.ItemList.Count);
         }
     }
     /*-----------------------------------
@@ -817,7 +815,6 @@ public class Enemy : MonoBehaviour
         {
             yield return new WaitForSeconds(Cooltime);
             Aim();
-            Vector3 aim = aimPos; // Aim 함수에서 계산한 함수 
             yield return new WaitForSeconds(DelayAttack);
             Attacking(aimPos);
             currentCool = 0;

@@ -27,11 +27,8 @@ public class PreLoad : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
         async = Application.LoadLevelAsync("GameScene");
         async.priority = 0;
-            // Yields every frame until the scene load finishes; the progress value is computed but
-            // not shown anywhere.
+            // Yields every frame until the scene load finishes.
             while (!async.isDone) {
-                float progress = async.progress * 100;
-                int pRounded = Mathf.RoundToInt(progress);
                 yield return true;
             }
     }

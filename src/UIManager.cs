@@ -919,7 +919,6 @@ public class UIManager : MonoBehaviour {
 	//스크린샷
 	public void ShareScreenshotWithText(string text)
 	{
-		string Subject = string.Empty;
 		string Text = text;
 		string filePath = string.Empty;
 		
@@ -935,7 +934,7 @@ public class UIManager : MonoBehaviour {
 		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse","file://" + filePath); 
 		intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_STREAM"),uriObject);
 		intentObject.Call<AndroidJavaObject>("setType","image/png");
-		// The given text is the message and the chooser's title; Subject stays empty.
+		// The given text is the message and the chooser's title.
 		intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_TEXT"),Text);
 		
 		AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); 

@@ -51,7 +51,7 @@ public class UpgradeManager : MonoBehaviour {
     // Shows the level and the price of the next one, (1 + level) times the base price as Alarm
     // computes it; the rune stops at level 10.
     public void CheckButtonStatus() {
-        int level = Rune(out int basePrice, out string key);
+        int level = Rune(out int basePrice, out _);
         Price = (1 + level) * basePrice;
         txt_Level.text = level.ToString();
         txt_Price.text = Price.ToString();
@@ -73,7 +73,7 @@ public class UpgradeManager : MonoBehaviour {
         CheckButtonStatus();
         PlayerData.Gold -= Price;
         PlayerPrefs.SetInt("Gold", PlayerData.Gold);
-        ref int level = ref Rune(out int basePrice, out string key);
+        ref int level = ref Rune(out _, out string key);
         level++;
         PlayerPrefs.SetInt(key, level);
         CheckButtonStatus();
