@@ -958,12 +958,12 @@ public class GameEngine : MonoBehaviour
     {
         // Stacks add QStack up to 3000. Example: 2950 plus 80 stores 3000, and after that nothing
         // more is added or saved.
-        if (PlayerData.TearStack < 3000)
+        if (PlayerData.TearStack < Global.TearStackMax)
         {
             PlayerData.TearStack += QStack;
-            if (PlayerData.TearStack >= 3000)
+            if (PlayerData.TearStack >= Global.TearStackMax)
             {
-                PlayerData.TearStack = 3000;
+                PlayerData.TearStack = Global.TearStackMax;
             }
             PlayerPrefs.SetInt("TearStack", PlayerData.TearStack);
         }
