@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J2–J6 (record and tier, menus, skin shop, badges, runes) and the rules they rest on.</summary>
+/// <summary>Record and tier, menus, skin shop, badges and runes, and the rules they rest on.</summary>
 public class LobbyTests
 {
     static readonly string[] En = Assets.Scripts.StringReader.LoadCSV("Text/Language", 1);
@@ -14,7 +14,7 @@ public class LobbyTests
     static string[] Shown(Run run, string name) => ("\n" + run.Out).Split("\n" + name + "\n").Skip(1).ToArray();
 
     [Fact]
-    public void J2_SavedRecordPromotesToBronze()
+    public void SavedRecordPromotesToBronze()
     {
         Run run = Run.Game("wait 2.5\nshow Panel_TierUp\nshow TierIcon\nshow Skip\ntap Panel_TierUp/btn_OK\nshow UIManager\n",
             "TotalKill=25\nHighScore=3\n");
@@ -31,7 +31,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void J3_MenuTabsAndTheBackKey()
+    public void MenuTabsAndTheBackKey()
     {
         Run run = Run.Game("wait 2.5\n" +
             "tap btn_Upgrade\nshow UIManager\ntap btn_Shop\nshow UIManager\ntap btn_OtherGame\nshow UIManager\ntap btn_Setting\nshow UIManager\n" +
@@ -74,7 +74,7 @@ public class LobbyTests
     internal static readonly string[] Games = { "btn_StellarFox", "btn_ColorDash", "btn_Grab", "btn_Syndra", "btn_Karthus" };
 
     [Fact]
-    public void J4_SkinShopBuysAndSelects()
+    public void SkinShopBuysAndSelects()
     {
         Run run = Run.Game("wait 2.5\ntap btn_Shop\nshow Shop\ntap Skin_4/btn_Buy\ntap Skin_2/btn_Buy\nshow Shop/txt_IP\nshow Skin_2\n" +
             "tap Skin_2/btn_Select\nshow Skin_2\nshow Skin_1\n");
@@ -97,7 +97,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void J5_BadgesShowUntilTheirTabOpens()
+    public void BadgesShowUntilTheirTabOpens()
     {
         Run run = Run.Game("wait 2.5\nshow MenuButtons\ntap btn_Upgrade\nshow MenuButtons\ntap btn_Shop\nshow MenuButtons\n");
         Assert.Equal("", run.Err);
@@ -109,7 +109,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void J6_RuneUpgradeAndRandomRune()
+    public void RuneUpgradeAndRandomRune()
     {
         Run run = Run.Game("wait 2.5\ntap btn_Upgrade\nshow Upgrade\ntap AttackUpgrade/btn_RuneUp\nshow AttackUpgrade\nshow Upgrade/txt_IP\n");
         Assert.Equal("", run.Err);

@@ -5,7 +5,7 @@ using Xunit;
 public class PvpTests
 {
     [Fact]
-    public void J17_TwoPlayersShopReadyFightRestartAndGoHome()
+    public void TwoPlayersShopReadyFightRestartAndGoHome()
     {
         string P1 = "ItemBuy_PVP/Player_1_Panel/", fight = "wait 1\ntap Player_1_Q_Skill\nwait 1\ntap Player_1_Q_Skill\nwait 1\ntap Player_1_Q_Skill\nwait 2\n";
         Run run = Run.Game("wait 2.5\ntap btn_GameStart\ntap btn_PVP\nshow ItemBuy_PVP/Player_2_Panel/txt_Gold\n"

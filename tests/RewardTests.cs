@@ -6,7 +6,7 @@ using Heyzap;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J7–J11 (reward video, other games, settings and the share quest, skip, coin offer) and the rules they rest on.</summary>
+/// <summary>Reward video, other games, settings and the share quest, skip and coin offer, and the rules they rest on.</summary>
 public class RewardTests
 {
     static readonly string[] En = Assets.Scripts.StringReader.LoadCSV("Text/Language", 1);
@@ -17,7 +17,7 @@ public class RewardTests
     static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
 
     [Fact]
-    public void J7_RewardVideosPayAndTheTwentiethAddsASlot()
+    public void RewardVideosPayAndTheTwentiethAddsASlot()
     {
         Run run = Run.Game("wait 2.5\ntap btn_ShowAds\nwait 0.2\nshow Quest_2\nshow AlarmPopup(Clone)\ntap AlarmPopup(Clone)/btn_OK\n" +
             "tap btn_ShowAds\nwait 0.2\nshow Quest_2\nshow Camera\n" + string.Concat(Enumerable.Repeat(SceneLoad, 5)), "ShowRewardAD=18\n");
@@ -52,7 +52,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void J8_OtherGamesPayOnce()
+    public void OtherGamesPayOnce()
     {
         Run run = Run.Game("wait 2.5\ntap btn_OtherGame\nshow Event\ntap btn_Grab\nfocus false\nfocus true\nshow AlarmPopup(Clone)\nshow btn_Grab\n" +
             "tap AlarmPopup(Clone)/btn_OK\ntap btn_Grab\nfocus false\nfocus true\n");
@@ -69,7 +69,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void J9_SettingsAndTheShareQuest()
+    public void SettingsAndTheShareQuest()
     {
         Run run = Run.Game("wait 2.5\ntap btn_Shop\ntap Skin_4/btn_Buy\ntap btn_Setting\nshow Settings\ntap btn_Sound\ntap btn_Joystick\nshow Settings\n" +
             "tap btn_Rate\ntap btn_Facebook\ntap btn_MasterOfGrab\ntap btn_Ranking\ntap btn_Achievement\ntap btn_Setting\n" +
@@ -97,7 +97,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void J10_SkipStartsAtTwiceTheTierPlusOne()
+    public void SkipStartsAtTwiceTheTierPlusOne()
     {
         Run run = Run.Game("wait 2.5\nshow Skip\ntap Skip\nshow Skip\ntap btn_GameStart\ntap btn_Solo\nshow txt_StageLevel\n", "Tier=2\n");
         Assert.Equal("", run.Err);
@@ -108,7 +108,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void J11_KoreanCoinOffer()
+    public void KoreanCoinOffer()
     {
         Run run = Run.Game("wait 2.5\nshow AD_Coin\ntap AD_Coin\nfocus false\nfocus true\nshow Camera\n", lang: "ko_KR.UTF-8");
         Assert.Equal("", run.Err);

@@ -11,7 +11,7 @@ public class SoloTests
     const string Solo = "wait 2.5\ntap btn_GameStart\ntap btn_Solo\n";
 
     [Fact]
-    public void J12_SoloStartSpawnsBothAndOpensTheShop()
+    public void SoloStartSpawnsBothAndOpensTheShop()
     {
         Run run = Run.Game(Solo + "wait 0.2\nshow Ezreal_1(Clone)\nshow ItemBuy_Solo\n");
         Assert.Equal("", run.Err);
@@ -31,7 +31,7 @@ public class SoloTests
     }
 
     [Fact]
-    public void J13_SoloShopBuysSellsUpgradesAndWarns()
+    public void SoloShopBuysSellsUpgradesAndWarns()
     {
         const string shop = "ItemBuy_Solo/";
         Run run = Run.Game(Solo +
@@ -70,7 +70,7 @@ public class SoloTests
     }
 
     [Fact]
-    public void J14_SoloMatchMovesFiresDashesAndPauses()
+    public void SoloMatchMovesFiresDashesAndPauses()
     {
         Run run = Run.Game(Solo +
             "tap ItemBuy_Solo/btn_StartGame\ntap ItemBuy_Solo/btn_StartGame\n" +

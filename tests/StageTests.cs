@@ -33,7 +33,7 @@ public class StageTests
     static int Num(string output, string pattern, Index n) => int.Parse(Regex.Matches(output, pattern)[n].Groups[1].Value);
 
     [Fact]
-    public void J15_StageWonPaysRewardsThenNextStageOrHome()
+    public void StageWonPaysRewardsThenNextStageOrHome()
     {
         Run run = Run.Game(Solo + "show ItemBuy_Solo/txt_Gold\n" + Fight(true) +
             "tap Victory_Panel/ButtonPanel/btn_Next\nshow ItemBuy_Solo/txt_Gold\nshow ItemBuy_Solo/EnemyInfo\n" +
@@ -60,7 +60,7 @@ public class StageTests
     const string Lose = "tap ItemBuy_Solo/btn_StartGame\ntap ItemBuy_Solo/btn_StartGame\nwait 30\nshow Defeat_Panel\n";
 
     [Fact]
-    public void J16_StageLostOffersOneContinueThenUpgradeOrRestart()
+    public void StageLostOffersOneContinueThenUpgradeOrRestart()
     {
         // Gold continue (1000 saved): −500, back to the shop; the second defeat has no continue.
         Run run = Run.Game(Solo + Lose + "tap Defeat_Panel/Continue_Grid/btn_GoldContinue\nshow ItemBuy_Solo/EnemyInfo/txt_StageLevel\n" +

@@ -5,7 +5,7 @@ public class StartTests
     const string Commands = "wait 0.1\nshow PreLoad\nwait 2.5\nshow UIManager\n";
 
     [Fact]
-    public void J1_LoadingScreenThenLobbyInEnglish()
+    public void LoadingScreenThenLobbyInEnglish()
     {
         Run run = Run.Game(Commands);
         Assert.Equal("", run.Err);
@@ -21,7 +21,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J1_KoreanSystemLanguageUsesTheKoreanTexts()
+    public void KoreanSystemLanguageUsesTheKoreanTexts()
     {
         Run run = Run.Game(Commands, lang: "ko_KR.UTF-8");
         Assert.Equal("", run.Err);
