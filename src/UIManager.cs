@@ -919,7 +919,6 @@ public class UIManager : MonoBehaviour {
 	//스크린샷
 	public void ShareScreenshotWithText(string text)
 	{
-		string Text = text;
 		string filePath = string.Empty;
 		
 		filePath = Application.persistentDataPath + "/" + ScreenshotName;
@@ -935,11 +934,11 @@ public class UIManager : MonoBehaviour {
 		intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_STREAM"),uriObject);
 		intentObject.Call<AndroidJavaObject>("setType","image/png");
 		// The given text is the message and the chooser's title.
-		intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_TEXT"),Text);
+		intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_TEXT"),text);
 		
 		AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); 
 		AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject chooser = intentClass.CallStatic<AndroidJavaObject> ("createChooser", intentObject, Text);
+		AndroidJavaObject chooser = intentClass.CallStatic<AndroidJavaObject> ("createChooser", intentObject, text);
 		currentActivity.Call ("startActivity", chooser);
 	}
 	
